@@ -1,0 +1,8 @@
+namespace VelvaLin.GameFramework.SdlDotNet
+{
+    public abstract class Phase : Phase<SdlDotNetUpdateEventArgs,
+                                        SdlDotNetRenderEventArgs>
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace VelvaLin.GameFramework.SdlDotNet
+{
+    public class SdlDotNetUpdateEventArgs : UpdateEventArgs
+    {
+        public SdlDotNetUpdateEventArgs() : base() {}
+    }
+}
