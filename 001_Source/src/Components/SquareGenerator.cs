@@ -6,7 +6,6 @@ using SdlDotNet.Graphics;
 using SdlDotNet.Graphics.Primitives;
 using SdlDotNet.Core;
 using SdlDotNet.Input;
-using Avoid_Rush.Main;
 
 
 namespace Avoid_Rush.Components

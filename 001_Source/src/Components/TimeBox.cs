@@ -1,4 +1,5 @@
 using System;
+using VelvaLin.GameFramework;
 using VelvaLin.GameFramework.SdlDotNet;
 
 

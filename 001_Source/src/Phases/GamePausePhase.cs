@@ -5,7 +5,6 @@ using SdlDotNet.Graphics;
 using VelvaLin.GameFramework;
 using VelvaLin.GameFramework.SdlDotNet;
 using Avoid_Rush.Components;
-using Avoid_Rush.Main;
 
 namespace Avoid_Rush.Phases
 {
