@@ -1,10 +1,16 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using Avoid_Rush.Phases;
 using SdlDotNet.Core;
 using Tao.Sdl;
 using VelvaLin.GameFramework.SdlDotNet;
+using Xunit;
+
+// SDL has one screen a process: one game at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Avoid_Rush.Tests
 {
@@ -48,16 +54,23 @@ namespace Avoid_Rush.Tests
         }
 
         /// <summary>
-        /// Starts the program with args and calls script with each frame's number before the game's own
-        /// update, until it returns false; then Game.Quit ends the run after that frame.
+        /// Starts the program with args and steps through script, one step a frame before the game's own
+        /// update (a step that yields n waits n frames), until it ends; then Game.Quit ends the run.
         /// </summary>
-        public static void Play(string[] args, Func<int, bool> script)
+        public static void Play(string[] args, IEnumerable script)
         {
             Environment.SetEnvironmentVariable("SDL_VIDEODRIVER", "dummy");
-            int frame = 0;
+            IEnumerator steps = script.GetEnumerator();
+            int frame = 0, wait = 1; // the first frame sets the video mode
             Events.Tick += delegate
                 {
-                    if (!script(frame++))
+                    if (++frame > 1200)
+                        throw new TimeoutException("the script ran for 1200 frames");
+                    if (wait-- > 0)
+                        return;
+                    if (steps.MoveNext())
+                        wait = (steps.Current as int? ?? 1) - 1;
+                    else
                         Game.Quit();
                 };
             try
@@ -69,6 +82,34 @@ namespace Avoid_Rush.Tests
             {
                 throw e.InnerException;
             }
+        }
+
+        /// <summary>An event pushed in one step reaches the game's update in the next.</summary>
+        public static IEnumerable Click(int x, int y)
+        {
+            MoveMouse(x, y);
+            MouseButton(true);
+            yield return 2;
+            MouseButton(false);
+            yield return 2;
+        }
+
+        public static IEnumerable PressEscape()
+        {
+            Key(true, Sdl.SDLK_ESCAPE);
+            yield return 1;
+            Key(false, Sdl.SDLK_ESCAPE);
+            yield return 1;
+        }
+
+        /// <summary>From the title: the start button, then the countdown with the cursor on the player.</summary>
+        public static IEnumerable StartGame()
+        {
+            foreach (object step in Click(400, 341))
+                yield return step;
+            MoveMouse(400, 250);
+            while (!(Game.Phase is GamePlayPhase))
+                yield return 1;
         }
 
         public static void MoveMouse(int x, int y)
