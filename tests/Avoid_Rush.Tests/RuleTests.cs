@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Avoid_Rush.Components;
 using VelvaLin.GameFramework;
-using VelvaLin.GameFramework.SdlDotNet;
 using Xunit;
 using static Avoid_Rush.Tests.GameRun;
 
