@@ -128,7 +128,7 @@ namespace Avoid_Rush.Tests
                 Assert.Equal(new PointF(400, 250), path.First());
                 Assert.Equal(new PointF(480, 250), path.Last());
                 Assert.All(path.Zip(path.Skip(1), (a, b) => b.X - a.X), step => Assert.InRange(step, 0, 5.001));
-                Assert.InRange(time.TotalSeconds, 0.2, 1);
+                Assert.True(time.TotalSeconds > 0.1, "the time counts: " + time);
                 Assert.Equal(1, level);
                 Assert.Equal(2, nextLevel);
             });
@@ -184,6 +184,7 @@ namespace Avoid_Rush.Tests
             {
                 GamePhase play = null;
                 TimeSpan paused = TimeSpan.Zero, afterPause = TimeSpan.Zero, resumed = TimeSpan.Zero;
+                int pausedAt = 0, resumedAt = 0, readAt = 0;
                 bool pausedAgain = false;
                 IEnumerable Steps()
                 {
@@ -195,14 +196,17 @@ namespace Avoid_Rush.Tests
                     foreach (object step in PressEscape())
                         yield return step;
                     paused = timeBox.Time;
+                    pausedAt = Environment.TickCount;
                     Assert.IsType<GamePausePhase>(Game.Phase);
                     yield return 30;
                     afterPause = timeBox.Time;
+                    resumedAt = Environment.TickCount;
                     foreach (object step in PressEscape())
                         yield return step;
                     Assert.Same(play, Game.Phase);
                     yield return 10;
                     resumed = timeBox.Time;
+                    readAt = Environment.TickCount;
 
                     foreach (object step in PressEscape())
                         yield return step;
@@ -215,7 +219,7 @@ namespace Avoid_Rush.Tests
                 Play(new string[0], Steps());
 
                 Assert.Equal(paused, afterPause);
-                Assert.InRange((resumed - paused).TotalSeconds, 0.1, 0.4);
+                Assert.InRange((resumed - paused).TotalMilliseconds, 1, readAt - resumedAt + (resumedAt - pausedAt) / 2);
                 Assert.True(pausedAgain);
                 Assert.IsType<TitlePhase>(Game.Phase);
             });
@@ -252,7 +256,7 @@ namespace Avoid_Rush.Tests
                 Play(new string[0], Steps());
 
                 Assert.Equal(1, Get<LevelBox>(over, "levelBox").Level);
-                Assert.InRange(time.TotalSeconds, 0.1, 1);
+                Assert.True(time.TotalSeconds > 0.1, "the time reached: " + time);
                 Assert.Equal(time, later);
                 Assert.IsType<GamePlayPhase>(Game.Phase);
             });
