@@ -54,11 +54,12 @@ namespace SdlDotNet.Graphics
         {
             BitmapData data = bitmap.LockBits(new Rectangle(Point.Empty, bitmap.Size),
                                               ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-            int[] row = new int[Width];
-            for (int y = 0; y < Height; y++)
+            SurfaceHead s = Struct;
+            int[] row = new int[s.w];
+            for (int y = 0; y < s.h; y++)
             {
-                Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, Width);
-                Marshal.Copy(row, 0, Struct.pixels + y * Struct.pitch, Width);
+                Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, s.w);
+                Marshal.Copy(row, 0, s.pixels + y * s.pitch, s.w);
             }
             bitmap.UnlockBits(data);
         }
@@ -182,10 +183,11 @@ namespace SdlDotNet.Graphics
 
         public void InvertColors()
         {
-            for (int y = 0; y < Height; y++)
+            SurfaceHead s = Struct;
+            for (int y = 0; y < s.h; y++)
             {
-                IntPtr row = Struct.pixels + y * Struct.pitch;
-                for (int x = 0; x < Width; x++)
+                IntPtr row = s.pixels + y * s.pitch;
+                for (int x = 0; x < s.w; x++)
                     Marshal.WriteInt32(row, x * 4, Marshal.ReadInt32(row, x * 4) ^ 0xFFFFFF);
             }
         }
