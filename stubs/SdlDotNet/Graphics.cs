@@ -32,7 +32,8 @@ namespace SdlDotNet.Graphics
             this.owned = owned;
             if (owned)
             {
-                bytes = (long)Struct.h * Struct.pitch;
+                SurfaceHead s = Struct;
+                bytes = (long)s.h * s.pitch;
                 if (bytes > 0)
                     GC.AddMemoryPressure(bytes);
             }
@@ -87,7 +88,13 @@ namespace SdlDotNet.Graphics
         { get { return (SurfaceHead)Marshal.PtrToStructure(handle, typeof(SurfaceHead)); } }
 
         Sdl.SDL_Rect Rect
-        { get { return new Sdl.SDL_Rect(0, 0, (short)Width, (short)Height); } }
+        {
+            get
+            {
+                SurfaceHead s = Struct;
+                return new Sdl.SDL_Rect(0, 0, (short)s.w, (short)s.h);
+            }
+        }
 
         public int Width { get { return Struct.w; } }
         public int Height { get { return Struct.h; } }
