@@ -18,7 +18,6 @@ namespace SdlDotNet.Graphics
     {
         IntPtr handle;
         readonly bool owned;
-        readonly long bytes;
 
         bool transparent, alphaBlending;
         Color transparentColor;
@@ -30,13 +29,6 @@ namespace SdlDotNet.Graphics
                 throw new InvalidOperationException(Sdl.SDL_GetError());
             this.handle = handle;
             this.owned = owned;
-            if (owned)
-            {
-                SurfaceHead s = Struct;
-                bytes = (long)s.h * s.pitch;
-                if (bytes > 0)
-                    GC.AddMemoryPressure(bytes);
-            }
         }
 
         public Surface(int width, int height) : this(Create(width, height, 0), true) {}
@@ -218,8 +210,6 @@ namespace SdlDotNet.Graphics
                 return;
             Sdl.SDL_FreeSurface(handle);
             handle = IntPtr.Zero;
-            if (bytes > 0)
-                GC.RemoveMemoryPressure(bytes);
         }
     }
 

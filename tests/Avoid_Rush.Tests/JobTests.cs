@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -24,11 +25,15 @@ namespace Avoid_Rush.Tests
             {
                 Color field = Color.Empty;
                 Color[] band = null;
+                long memory = 0;
                 IEnumerable Steps()
                 {
                     yield return 60;
                     field = ScreenPixel(20, 290);
                     band = Enumerable.Range(0, 800).Select(x => ScreenPixel(x, 166)).ToArray();
+                    memory = -Process.GetCurrentProcess().WorkingSet64;
+                    yield return 120;
+                    memory += Process.GetCurrentProcess().WorkingSet64;
                 }
                 Play(new string[0], Steps());
 
@@ -36,6 +41,7 @@ namespace Avoid_Rush.Tests
                 Assert.NotEmpty(Get<Field>(title, "field"));
                 Assert.True(field.GetBrightness() > 0.98, "the white field: " + field);
                 Assert.Contains(Color.FromArgb(39, 39, 39), band);
+                Assert.True(memory < 50 << 20, "each frame frees what it draws: " + memory);
             });
         }
 

@@ -142,7 +142,8 @@ namespace VelvaLin.GameFramework.SdlDotNet
             base.Update(updateArgs);
             base.Render(renderArgs);
             
-            screenSurface.Blit(bufferSurface.CreateScaledSurface((double)ScreenScale));
+            using(Surface scaledSurface = bufferSurface.CreateScaledSurface((double)ScreenScale))
+                screenSurface.Blit(scaledSurface);
             screenSurface.Update();
 
             if(quitRequested)
