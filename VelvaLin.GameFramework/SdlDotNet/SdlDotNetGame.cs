@@ -142,7 +142,7 @@ namespace VelvaLin.GameFramework.SdlDotNet
             base.Update(updateArgs);
             base.Render(renderArgs);
             
-            using(Surface scaledSurface = bufferSurface.CreateScaledSurface((double)ScreenScale))
+            using(Surface scaledSurface = bufferSurface.CreateScaledSurface(ScreenScale))
                 screenSurface.Blit(scaledSurface);
             screenSurface.Update();
 

@@ -72,10 +72,7 @@ namespace VelvaLin.GameFramework.SdlDotNet
 
             foreach (Key key in keyList)
             {
-                var d = pressedKeys;
-                var x = d[key];
-                var v = x + 1;
-                pressedKeys[key] = v;
+                pressedKeys[key]++;
             }
         }
     }

@@ -57,7 +57,7 @@ namespace VelvaLin.GameFramework.SdlDotNet
             PreviousLocation = Location;
             Point m = Mouse.MousePosition;
             _location = new Point(m.X / Game.ScreenScale,
-                                  Mouse.MousePosition.Y / Game.ScreenScale);
+                                  m.Y / Game.ScreenScale);
 
             //Increment all pressed mouse buttons
             MouseButton[] buttonList = new MouseButton[pressedButtons.Keys.Count];
@@ -65,10 +65,7 @@ namespace VelvaLin.GameFramework.SdlDotNet
 
             foreach (MouseButton button in buttonList)
             {
-                var d = pressedButtons;
-                var x = d[button];
-                var v = x + 1;
-                pressedButtons[button] = v;
+                pressedButtons[button]++;
             }
         }
     }
