@@ -7,13 +7,15 @@ namespace Avoid_Rush.Components
     {
         public LevelBox()
             : base("level")
-        { UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(LevelBox_UpdateRequested);
+        {
+            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(LevelBox_UpdateRequested);
         }
 
         public int Level { get; set; }
 
         private void LevelBox_UpdateRequested(SdlDotNetUpdateEventArgs e)
-        { Value = Level.ToString();
+        {
+            Value = Level.ToString();
         }
     }
 }

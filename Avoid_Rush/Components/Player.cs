@@ -38,21 +38,26 @@ namespace Avoid_Rush.Components
             this.cursor = cursor;
             this.indicator = indicator;
 
-            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(Player_UpdateRequested); RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(Player_RenderRequested);
+            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(Player_UpdateRequested);
+            RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(Player_RenderRequested);
         }
 
         public bool IsInvincible { get; private set; }
 
         private void Player_UpdateRequested(SdlDotNetUpdateEventArgs e)
-        { invincibleCounter.Update(e); IsInvincible = SdlMouse.GetButtonState(MouseButton.PrimaryButton) != 0 && indicator.CanUse;
+        {
+            invincibleCounter.Update(e);
+            IsInvincible = SdlMouse.GetButtonState(MouseButton.PrimaryButton) != 0 && indicator.CanUse;
             if (IsInvincible)
-            { indicator.Use();
+            {
+                indicator.Use();
             }
             indicator.Location = cursor.Location;
 
             Vector velocity = new Vector(this.Location, cursor.Location);
             if (MAX_SPEED < velocity.Length)
-            { velocity.Length = MAX_SPEED;
+            {
+                velocity.Length = MAX_SPEED;
             }
             Velocity = velocity;
         }
@@ -63,10 +68,12 @@ namespace Avoid_Rush.Components
                 Location.X - SIZE / 2, Location.Y - SIZE / 2);
 
             if (IsInvincible && invincibleCounter.Value == 0)
-            { e.Screen.Blit(invincibleSurface, Point.Round(location));
+            {
+                e.Screen.Blit(invincibleSurface, Point.Round(location));
             }
             else
-            { e.Screen.Blit(surface, Point.Round(location));
+            {
+                e.Screen.Blit(surface, Point.Round(location));
             }
         }
 

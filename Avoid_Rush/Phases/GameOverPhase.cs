@@ -49,7 +49,8 @@ namespace Avoid_Rush.Phases
             generator.MinSpeed = 5f;
             generator.Interval = 3;
 
-            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(GameOverPhase_UpdateRequested); RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(GameOverPhase_RenderRequested);
+            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(GameOverPhase_UpdateRequested);
+            RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(GameOverPhase_RenderRequested);
         }
 
         private void GameOverPhase_UpdateRequested(SdlDotNetUpdateEventArgs e)
@@ -64,14 +65,16 @@ namespace Avoid_Rush.Phases
         {
             field.Render(e);
             gameoverText.Render(e);
-            levelBox.Render(e); timeBox.Render(e);
+            levelBox.Render(e);
+            timeBox.Render(e);
             titleButton.Render(e);
             cursor.Render(e);
         }
 
         private void titleButton_Pressed(object sender, EventArgs e)
         {
-            field.Sweep(); Game.Phase = new WaitPhase(field, cursor, 20, new TitlePhase(field, cursor));
+            field.Sweep();
+            Game.Phase = new WaitPhase(field, cursor, 20, new TitlePhase(field, cursor));
         }
     }
 }

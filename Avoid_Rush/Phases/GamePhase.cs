@@ -18,7 +18,8 @@ namespace Avoid_Rush.Phases
         public GamePhase(Field field, Cursor cursor, ReadyCount count)
             : base(field, cursor)
         {
-            readyCount = count; levelBox = new LevelBox();
+            readyCount = count;
+            levelBox = new LevelBox();
             levelBox.Location = new PointF(
                 Game.Resolution.Width / 8,
                 Game.Resolution.Height / 2);
@@ -75,7 +76,9 @@ namespace Avoid_Rush.Phases
             generator.MaxSpeed = 5f;
             generator.MinSpeed = 2f;
             generator.Interval = rush_interval;
-            generators.Add(generator); UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(GamePhase_UpdateRequested); RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(GamePhase_RenderRequested);
+            generators.Add(generator);
+            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(GamePhase_UpdateRequested);
+            RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(GamePhase_RenderRequested);
         }
 
         private void GamePhase_UpdateRequested(SdlDotNetUpdateEventArgs e)
@@ -85,24 +88,29 @@ namespace Avoid_Rush.Phases
                 generator.Update(e);
             }
             field.Update(e);
-            levelBox.Update(e); timeBox.Update(e);
+            levelBox.Update(e);
+            timeBox.Update(e);
             if (readyCount.IsRunning)
-            { readyCount.Update(e); readyCount.Location = new PointF(
+            {
+                readyCount.Update(e);
+                readyCount.Location = new PointF(
                     Game.Resolution.Width / 2 - readyCount.CurrentText.RenderSize.Width / 2,
                     Game.Resolution.Height / 3 - readyCount.CurrentText.RenderSize.Height / 2);
-                
             }
             if (SdlKeyboard.GetKeyState(Key.Escape) == 1)
-            { Game.Phase = new GamePausePhase(field, cursor, this);
+            {
+                Game.Phase = new GamePausePhase(field, cursor, this);
             }
         }
 
         private void GamePhase_RenderRequested(SdlDotNetRenderEventArgs e)
         {
             field.Render(e);
-            levelBox.Render(e); timeBox.Render(e);
+            levelBox.Render(e);
+            timeBox.Render(e);
             if (readyCount.IsRunning)
-            { readyCount.Render(e);
+            {
+                readyCount.Render(e);
             }
         }
 

@@ -3,7 +3,8 @@ namespace Avoid_Rush.Phases
     using Avoid_Rush.Components;
     using Field = Avoid_Rush.Components.Field;
     using System;
-    using System.Drawing; using VelvaLin.GameFramework;
+    using System.Drawing;
+    using VelvaLin.GameFramework;
     using VelvaLin.GameFramework.SdlDotNet;
     using SdlDotNet.Core;
 
@@ -29,15 +30,18 @@ namespace Avoid_Rush.Phases
         {
             this.cursor = cursor;
             this.indicator = indicator;
-            this.player = player; timeBox.Enabled = true;
+            this.player = player;
+            timeBox.Enabled = true;
 
             encounter = new ProbabilisticList<bool>();
             charge = new ProbabilisticList<bool>();
 
             charge[true] = 1U;
-            charge[false] = 10U; charge[false] = (charge[true] + charge[false]) / (uint)Program.WORKING_SPEED_RATIO - charge[true];
+            charge[false] = 10U;
+            charge[false] = (charge[true] + charge[false]) / (uint)Program.WORKING_SPEED_RATIO - charge[true];
 
-            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(GamePlayPhase_UpdateRequested); RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(GamePlayPhase_RenderRequested);
+            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(GamePlayPhase_UpdateRequested);
+            RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(GamePlayPhase_RenderRequested);
         }
 
         private void GamePlayPhase_UpdateRequested(SdlDotNetUpdateEventArgs e)
@@ -49,7 +53,8 @@ namespace Avoid_Rush.Phases
                 sizeLevel = levelBox.Level % LEVEL_REPEAT + 1;
                 quantLevel = levelBox.Level / LEVEL_REPEAT + 1;
                 encounter[true] = (uint)(quantLevel + (LEVEL_REPEAT - sizeLevel));
-                encounter[false] = (uint)(LEVEL_EFFECT_NUMBER + LEVEL_REPEAT - sizeLevel); encounter[false] = (encounter[true] + encounter[false]) / (uint)Program.WORKING_SPEED_RATIO - encounter[true];
+                encounter[false] = (uint)(LEVEL_EFFECT_NUMBER + LEVEL_REPEAT - sizeLevel);
+                encounter[false] = (encounter[true] + encounter[false]) / (uint)Program.WORKING_SPEED_RATIO - encounter[true];
             }
             previousLevel = levelBox.Level;
 
@@ -78,11 +83,13 @@ namespace Avoid_Rush.Phases
                 }
 
                 if (velocity.X != 0)
-                { location.X += Game.Resolution.Width / 16 * 3;
+                {
+                    location.X += Game.Resolution.Width / 16 * 3;
                     location.Y += Game.Resolution.Height / LEVEL_REPEAT;
                 }
                 else
-                { location.X += Game.Resolution.Width / 8 * 2;
+                {
+                    location.X += Game.Resolution.Width / 8 * 2;
                 }
 
                 square.Location = location;
@@ -106,7 +113,8 @@ namespace Avoid_Rush.Phases
                         }
                         else
                         {
-                            field.Sweep(); Game.Phase = new WaitPhase(field, cursor, 20, new GameOverPhase(field, cursor, levelBox, timeBox));
+                            field.Sweep();
+                            Game.Phase = new WaitPhase(field, cursor, 20, new GameOverPhase(field, cursor, levelBox, timeBox));
                         }
                     }
                 }
@@ -121,11 +129,13 @@ namespace Avoid_Rush.Phases
         }
 
         public override void PausePreProcess()
-        { timeBox.Enabled = false;
+        {
+            timeBox.Enabled = false;
         }
 
         public override void PausePostProcess()
-        { timeBox.Enabled = true;
+        {
+            timeBox.Enabled = true;
         }
     }
 }

@@ -20,7 +20,9 @@ namespace Avoid_Rush.Phases
             player = new Player(cursor, indicator);
             player.Location = new PointF(
                 Game.Resolution.Width / 2,
-                Game.Resolution.Height / 2); UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(GameReadyPhase_UpdateRequested); RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(GameReadyPhase_RenderRequested);
+                Game.Resolution.Height / 2);
+            UpdateRequested += new UpdateEventHandler<SdlDotNetUpdateEventArgs>(GameReadyPhase_UpdateRequested);
+            RenderRequested += new RenderEventHandler<SdlDotNetRenderEventArgs>(GameReadyPhase_RenderRequested);
         }
 
         private void GameReadyPhase_UpdateRequested(SdlDotNetUpdateEventArgs e)
@@ -28,7 +30,8 @@ namespace Avoid_Rush.Phases
             indicator.Update(e);
             cursor.Update(e);
             if (readyCount.Count < 1)
-            { Game.Phase = new GamePlayPhase(field, cursor, readyCount, indicator, player);
+            {
+                Game.Phase = new GamePlayPhase(field, cursor, readyCount, indicator, player);
             }
         }
 
