@@ -53,7 +53,7 @@ namespace Avoid_Rush.Components
             var line = new Line(center, new Point(INDICATOR_RADIUS, 0));
 
             var velocity = new Vector(line.Point1, line.Point2);
-            velocity.DirectionDeg = 360.0f * ((float)(Indicator.USE_PER_FRAME * Game.TargetFps) / (float)Indicator.FULL_CHARGE) - 90.0f;
+            velocity.DirectionDeg = 360.0f * ((float)(Indicator.USE_PER_FRAME * Game.TargetFps) / Indicator.FULL_CHARGE) - 90.0f;
 
             var line2 = new Line(center, new Point((int)velocity.X + center.X, (int)velocity.Y + center.Y));
             var circle = new Circle(center, SCALE_RADIUS);
@@ -92,7 +92,7 @@ namespace Avoid_Rush.Components
             base_meterMaskSurface.TransparentColor = Color.White;
 
 
-            double divideAngle = (double)360 / Indicator.METER_DIVIDE;
+            double divideAngle = 360.0 / Indicator.METER_DIVIDE;
             
             var base_meterPie = new Pie(center, INDICATOR_RADIUS, -90, -90);
             Indicator.meterMaskSurfaces = new Surface[Indicator.METER_DIVIDE];
@@ -163,7 +163,7 @@ namespace Avoid_Rush.Components
                     this._charged = value;
 
 
-                    var full = (double)value / (double)Indicator.FULL_CHARGE;
+                    var full = (double)value / Indicator.FULL_CHARGE;
                     this.surfaceIndex = (int)(full * 359.0);
                 }
             }

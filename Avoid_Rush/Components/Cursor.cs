@@ -22,7 +22,7 @@ namespace Avoid_Rush.Components
             for (int i = 0; i < ANGLE_DIVIDE; i++)
             {
                 Surface cursorSurfaceRot =
-                    cursorSurface.CreateRotatedSurface((int)(6.0 * i), false);
+                    cursorSurface.CreateRotatedSurface(6 * i, false);
                 Point offset =
                     new Point(-(cursorSurfaceRot.Width - cursorSurface.Width) / 2,
                               -(cursorSurfaceRot.Height - cursorSurface.Height) / 2);
@@ -35,7 +35,7 @@ namespace Avoid_Rush.Components
                 maskSurfaces[i] = maskSurface;
             }
             renderOffset =
-                new Size(-cursorSurface.Size.Width / 2, -cursorSurface.Height / 2);
+                new Size(-cursorSurface.Width / 2, -cursorSurface.Height / 2);
             cursorSurface.Dispose();
 
             subSurfaces = new Surface[ANGLE_DIVIDE];
@@ -81,7 +81,7 @@ namespace Avoid_Rush.Components
             UpdateRequested +=
                 delegate (SdlDotNetUpdateEventArgs e)
                         {
-                            Location = (PointF) SdlMouse.Location;
+                            Location = SdlMouse.Location;
                             animationCounter.Update(e);
                         };
             RenderRequested +=

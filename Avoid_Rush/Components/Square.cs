@@ -7,8 +7,7 @@ namespace Avoid_Rush.Components
         protected Square(int size, Color color, byte alpha)
             : base(size, color, alpha)
         {
-            RectangleF rectangle;
-            rectangle = new RectangleF(0, 0, size, size);
+            RectangleF rectangle = new RectangleF(0, 0, size, size);
             rectangle.Offset(RenderOffset.Width, RenderOffset.Height);
             Collision = rectangle;
         }

@@ -62,18 +62,15 @@ namespace Avoid_Rush.Phases
             {
                 int size = StaticRandom.Get(sizeLevel * LEVEL_REPEAT, sizeLevel * 20);
                 Square square = charge.GetRandomItem() ? new ChargeSquare(size) : new Square(size);
-                PointF location;
-                Vector velocity;
-                location = new PointF();
-                velocity = new Vector();
-                location.Y = (float)StaticRandom.Get(-size / 2, Game.Resolution.Height / 5 * 4 + size / 2);
-                location.X = (float)(-size / 2);
+                PointF location = new PointF();
+                Vector velocity = new Vector();
+                location.Y = StaticRandom.Get(-size / 2, Game.Resolution.Height / 5 * 4 + size / 2);
+                location.X = -size / 2;
                 velocity.X = (float)(StaticRandom.GetDouble() * 1.5 + 1.0) * Program.WORKING_SPEED_RATIO;
 
                 if (StaticRandom.Get(2) == 0)
                 {
-                    Size resolution = Game.Resolution;
-                    location.X = (float)(resolution.Height + size / 2);
+                    location.X = Game.Resolution.Height + size / 2;
                     velocity.X *= -1;
                 }
                 if (StaticRandom.Get(2) == 0)
