@@ -20,10 +20,10 @@ namespace Avoid_Rush.Components
                 delegate (SdlDotNetRenderEventArgs e)
                         {
                             valueText.Text = Value;
-                            int mergin = titleText.RenderSize.Height + TITLE_MARGIN + valueText.RenderSize.Height;
+                            int height = titleText.RenderSize.Height + TITLE_MARGIN + valueText.RenderSize.Height;
                             titleText.Location =
                                 new PointF(Location.X - titleText.RenderSize.Width / 2,
-                                           Location.Y - mergin / 2);
+                                           Location.Y - height / 2);
                             valueText.Location =
                                 new PointF(Location.X - valueText.RenderSize.Width / 2,
                                            titleText.Location.Y +

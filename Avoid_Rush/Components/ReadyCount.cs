@@ -7,7 +7,7 @@ namespace Avoid_Rush.Components
     {
         private const int COUNT_LENGTH = 3;
 
-        private readonly int COUNT_PER_FRAME = 60 / Program.WORKING_SPEED_RATIO;
+        private readonly int FRAME_PER_COUNT = 60 / Program.WORKING_SPEED_RATIO;
         private int frameCount;
         private StaticText[] countText;
 
@@ -15,7 +15,7 @@ namespace Avoid_Rush.Components
         {
             countText = new StaticText[COUNT_LENGTH + 1];
             countText[0] = new StaticText("start", 5, color);
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= COUNT_LENGTH; i++)
             {
                 countText[i] = new StaticText(i.ToString(), 5, color);
             }
@@ -33,7 +33,7 @@ namespace Avoid_Rush.Components
 
         public bool IsRunning
         {
-            get { return frameCount < (COUNT_PER_FRAME * (COUNT_LENGTH + 1) - 1); }
+            get { return frameCount < (FRAME_PER_COUNT * (COUNT_LENGTH + 1) - 1); }
         }
 
         public StaticText CurrentText
@@ -43,7 +43,7 @@ namespace Avoid_Rush.Components
 
         public int Count
         {
-            get { return (COUNT_LENGTH - frameCount / COUNT_PER_FRAME); }
+            get { return (COUNT_LENGTH - frameCount / FRAME_PER_COUNT); }
         }
 
         public override PointF Location
