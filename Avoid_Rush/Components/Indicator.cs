@@ -50,25 +50,25 @@ namespace Avoid_Rush.Components
 
             var base_scaleSurface = new Surface(INDICATOR_RADIUS * 2, INDICATOR_RADIUS * 2);
 
-            var line = new Line(center, new Point(INDICATOR_RADIUS, 0));
+            var zeroLine = new Line(center, new Point(INDICATOR_RADIUS, 0));
 
-            var velocity = new Vector(line.Point1, line.Point2);
-            velocity.DirectionDeg = 360.0f * ((float)(Indicator.USE_PER_FRAME * Game.TargetFps) / Indicator.FULL_CHARGE) - 90.0f;
+            var oneSecondVector = new Vector(zeroLine.Point1, zeroLine.Point2);
+            oneSecondVector.DirectionDeg = 360.0f * ((float)(Indicator.USE_PER_FRAME * Game.TargetFps) / Indicator.FULL_CHARGE) - 90.0f;
 
-            var line2 = new Line(center, new Point((int)velocity.X + center.X, (int)velocity.Y + center.Y));
-            var circle = new Circle(center, SCALE_RADIUS);
-            var circle2 = new Circle(center, BACKGROUND_RADIUS);
+            var oneSecondLine = new Line(center, new Point((int)oneSecondVector.X + center.X, (int)oneSecondVector.Y + center.Y));
+            var scaleCircle = new Circle(center, SCALE_RADIUS);
+            var backgroundCircle = new Circle(center, BACKGROUND_RADIUS);
 
 
             base_scaleSurface.Fill(Color.Magenta);
-            base_scaleSurface.Draw(circle2, Color.White, false, true);
-            base_scaleSurface.Draw(line, Color.Black, false);
-            base_scaleSurface.Draw(line2, Color.Black, false);
-            base_scaleSurface.Draw(circle, Color.Magenta, false, true);
-            base_scaleSurface.Draw(circle, Color.Black, false, false);
+            base_scaleSurface.Draw(backgroundCircle, Color.White, false, true);
+            base_scaleSurface.Draw(zeroLine, Color.Black, false);
+            base_scaleSurface.Draw(oneSecondLine, Color.Black, false);
+            base_scaleSurface.Draw(scaleCircle, Color.Magenta, false, true);
+            base_scaleSurface.Draw(scaleCircle, Color.Black, false, false);
 
-            circle.Radius -= 1;
-            base_scaleSurface.Draw(circle, Color.White, false, false);
+            scaleCircle.Radius -= 1;
+            base_scaleSurface.Draw(scaleCircle, Color.White, false, false);
 
 
             base_scaleSurface.Transparent = true;
@@ -82,11 +82,11 @@ namespace Avoid_Rush.Components
 
             var base_meterMaskSurface = new Surface(INDICATOR_RADIUS * 2, INDICATOR_RADIUS * 2);
 
-            var base_meterMaskCircle = new Circle(center, SCALE_RADIUS);
-            var base_meterMaskPie = new Circle(center, METER_RADIUS);
+            var base_meterMaskInnerCircle = new Circle(center, SCALE_RADIUS);
+            var base_meterMaskOuterCircle = new Circle(center, METER_RADIUS);
 
-            base_meterMaskSurface.Draw(base_meterMaskPie, Color.White, false, true);
-            base_meterMaskSurface.Draw(base_meterMaskCircle, Color.Black, false, true);
+            base_meterMaskSurface.Draw(base_meterMaskOuterCircle, Color.White, false, true);
+            base_meterMaskSurface.Draw(base_meterMaskInnerCircle, Color.Black, false, true);
 
             base_meterMaskSurface.Transparent = true;
             base_meterMaskSurface.TransparentColor = Color.White;
@@ -163,8 +163,8 @@ namespace Avoid_Rush.Components
                     this._charged = value;
 
 
-                    var full = (double)value / Indicator.FULL_CHARGE;
-                    this.surfaceIndex = (int)(full * 359.0);
+                    var ratio = (double)value / Indicator.FULL_CHARGE;
+                    this.surfaceIndex = (int)(ratio * 359.0);
                 }
             }
         }
@@ -179,7 +179,7 @@ namespace Avoid_Rush.Components
 
 
 
-        // prvate
+        // private
         private void Indicator_UpdateRequested(SdlDotNetUpdateEventArgs e)
         {
             this.Location = this.cursor.Location;
